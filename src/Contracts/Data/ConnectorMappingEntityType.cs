@@ -1,0 +1,9 @@
+namespace Contracts.Data
+{
+	public enum ConnectorMappingEntityType
+	{
+		Job,
+		Company,
+		StaffContact
+	}
+}
