@@ -6,7 +6,8 @@ namespace ConnectorWFMV3
 {
 	/// <summary>
 	/// Process-wide guard shared by every caller; each StartSync that returns must be paired with
-	/// an EndSync using the same settings and run type, or the flags and identifiers stay set.
+	/// an EndSync using the same settings and run type, or the flags and identifiers stay set;
+	/// one that throws holds nothing and is not ended.
 	/// </summary>
 	public static class ConcurrentSyncPreventer
 	{
@@ -27,15 +28,23 @@ namespace ConnectorWFMV3
 				}
 				else if (connector_run_type == ConnectorRunType.ManualImport)
 				{
-					// If a later setting throws, identifiers added earlier in this call stay
-					// registered, so the caller must still call EndSync or those entities stay
-					// blocked.
-					PerformManualSyncCheck(settings);
+					// If a later setting throws, the settings this call already registered are
+					// released again, so a StartSync that throws holds nothing and is not ended.
+					List<ConnectorManualModeSetting> registered_settings = new List<ConnectorManualModeSetting>();
+					try
+					{
+						PerformManualSyncCheck(settings, registered_settings);
+					}
+					catch
+					{
+						EndSync(registered_settings, connector_run_type);
+						throw;
+					}
 				}
 			}
 		}
 
-		private static void PerformManualSyncCheck(List<ConnectorManualModeSetting> settings)
+		private static void PerformManualSyncCheck(List<ConnectorManualModeSetting> settings, List<ConnectorManualModeSetting> registered_settings)
 		{
 			if (settings == null || settings.Count == 0)
 			{
@@ -81,6 +90,8 @@ namespace ConnectorWFMV3
 					
 					_is_staff_sync = true;
 				}
+
+				registered_settings.Add(setting);
 			}
 		}
 

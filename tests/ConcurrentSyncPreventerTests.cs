@@ -41,6 +41,11 @@ namespace ConnectorWFMV3.Tests
 
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(first, ConnectorRunType.ManualImport));
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(Settings(ConnectorMappingEntityType.Company, "1"), ConnectorRunType.ManualImport));
+			List<ConnectorManualModeSetting> refused = Settings(ConnectorMappingEntityType.Job, "3");
+			refused.AddRange(first);
+			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(refused, ConnectorRunType.ManualImport));
+			ConcurrentSyncPreventer.StartSync(Settings(ConnectorMappingEntityType.Job, "3"), ConnectorRunType.ManualImport);
+			ConcurrentSyncPreventer.EndSync(Settings(ConnectorMappingEntityType.Job, "3"), ConnectorRunType.ManualImport);
 
 			ConcurrentSyncPreventer.EndSync(first, ConnectorRunType.ManualImport);
 			ConcurrentSyncPreventer.EndSync(others, ConnectorRunType.ManualImport);
@@ -59,6 +64,12 @@ namespace ConnectorWFMV3.Tests
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(staff, ConnectorRunType.ManualImport));
 
 			ConcurrentSyncPreventer.EndSync(staff, ConnectorRunType.ManualImport);
+			List<ConnectorManualModeSetting> job = Settings(ConnectorMappingEntityType.Job, "1");
+			ConcurrentSyncPreventer.StartSync(job, ConnectorRunType.ManualImport);
+			List<ConnectorManualModeSetting> refused = Settings(ConnectorMappingEntityType.StaffContact, "all");
+			refused.AddRange(job);
+			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(refused, ConnectorRunType.ManualImport));
+			ConcurrentSyncPreventer.EndSync(job, ConnectorRunType.ManualImport);
 			ConcurrentSyncPreventer.StartSync(staff, ConnectorRunType.ManualImport);
 			ConcurrentSyncPreventer.EndSync(staff, ConnectorRunType.ManualImport);
 		}
