@@ -41,11 +41,12 @@ namespace ConnectorWFMV3.Tests
 
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(first, ConnectorRunType.ManualImport));
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(Settings(ConnectorMappingEntityType.Company, "1"), ConnectorRunType.ManualImport));
-			List<ConnectorManualModeSetting> refused = Settings(ConnectorMappingEntityType.Job, "3");
+			List<ConnectorManualModeSetting> third = Settings(ConnectorMappingEntityType.Job, "3");
+			List<ConnectorManualModeSetting> refused = new List<ConnectorManualModeSetting>(third);
 			refused.AddRange(first);
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(refused, ConnectorRunType.ManualImport));
-			ConcurrentSyncPreventer.StartSync(Settings(ConnectorMappingEntityType.Job, "3"), ConnectorRunType.ManualImport);
-			ConcurrentSyncPreventer.EndSync(Settings(ConnectorMappingEntityType.Job, "3"), ConnectorRunType.ManualImport);
+			ConcurrentSyncPreventer.StartSync(third, ConnectorRunType.ManualImport);
+			ConcurrentSyncPreventer.EndSync(third, ConnectorRunType.ManualImport);
 
 			ConcurrentSyncPreventer.EndSync(first, ConnectorRunType.ManualImport);
 			ConcurrentSyncPreventer.EndSync(others, ConnectorRunType.ManualImport);
@@ -66,7 +67,7 @@ namespace ConnectorWFMV3.Tests
 			ConcurrentSyncPreventer.EndSync(staff, ConnectorRunType.ManualImport);
 			List<ConnectorManualModeSetting> job = Settings(ConnectorMappingEntityType.Job, "1");
 			ConcurrentSyncPreventer.StartSync(job, ConnectorRunType.ManualImport);
-			List<ConnectorManualModeSetting> refused = Settings(ConnectorMappingEntityType.StaffContact, "all");
+			List<ConnectorManualModeSetting> refused = new List<ConnectorManualModeSetting>(staff);
 			refused.AddRange(job);
 			Assert.Throws<Exception>(() => ConcurrentSyncPreventer.StartSync(refused, ConnectorRunType.ManualImport));
 			ConcurrentSyncPreventer.EndSync(job, ConnectorRunType.ManualImport);
